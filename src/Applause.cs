@@ -86,6 +86,14 @@ public class Applause : MonoBehaviour
 		gameObject.GetComponent<AudioSource> ().Play ();
 		PlayStarFX();
 
+		// Five cracker positions inside the applause panel, one for each particle.
+		Rect panelRect = applausePanel.GetComponent<RectTransform>().rect;
+		particlePosition = new List<Vector3>();
+		for (int i = 0; i < 5; i++) {
+			particlePosition.Add(new Vector3(Random.Range(panelRect.xMin, panelRect.xMax), Random.Range(panelRect.yMin, panelRect.yMax), 0));
+		}
+		InvokeRepeating("ShowApplauseParticle", 0.5f, 0.5f);
+
 		// Taps are ignored for the first three seconds so the child sees the applause before a tap
 		// can leave it.
 		Invoke("SetRemoveApplauseFlag",3.0f);
@@ -111,8 +119,7 @@ public class Applause : MonoBehaviour
 		// half volume.
 		audioSource.volume = 0.5f;
 		audioSource.PlayOneShot (crackerSound[iRandomCracker]);
-		// particleCount indexes particlePosition, which is never filled here; it must hold at
-		// least five entries before this runs.
+		// particleCount indexes particlePosition, which ShowApplause fills with five entries.
 		GameObject gobj = (GameObject)Instantiate(particleList[iRandom], particlePosition[particleCount], Quaternion.identity);
 		gobj.transform.localPosition = particlePosition[particleCount];
 		gobj.gameObject.transform.SetParent(applausePanel.transform, false);

@@ -175,7 +175,7 @@ public class GameManager : MonoBehaviour {
 
     public void OpenLevels()
     {
-        for (int i = 2; i < 73; i++)
+        for (int i = 2; i <= 73; i++)
         {
             string name = string.Format("Scene {0} Locked", i.ToString());
             PlayerPrefs.SetInt(name, 0);
@@ -393,7 +393,7 @@ public class GameManager : MonoBehaviour {
     {
 
         ShowAd();
-        ParentModeCallback();
+        if (ParentModeCallback != null) ParentModeCallback();
         SoundManager.instance.StopAllSounds();
         // Start Counting If Subscription is Buyed
         if (isSubscriptionBuyed() && isParentMode())

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using UnityEngine.Purchasing.Security;
 
 public class IAPManager : MonoBehaviour, IStoreListener
@@ -290,6 +291,9 @@ public class IAPManager : MonoBehaviour, IStoreListener
     // ------------------------ For Debug Purpose------------------------
     public void InstantiateDebugText(GameObject DebugGrid, string debugMessage, Vector3 pos)
     {
+        GameObject debugText = Instantiate(DebugText, DebugGrid.transform);
+        debugText.transform.localPosition = pos;
+        debugText.GetComponent<Text>().text = debugMessage;
     }
 
     public void ClearDebugText()

@@ -58,7 +58,7 @@ public class Mole : MonoBehaviour {
 		this.anim.enabled = true;
 		this.anim.Play ("MoleIn");
 		this.DestroyMole();
-		this.Invoke ("ReleaseHole", 1.0f);
+		this.Invoke ("ReleaseHole", 0.8f);
 		if (bHit == false)
 		{
 			moleController.IncrementMissCounter();
