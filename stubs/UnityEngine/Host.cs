@@ -167,11 +167,17 @@ namespace UnityEngine
             if (c is MonoBehaviour) ((MonoBehaviour)c).coroutines.Clear();
         }
 
-        static void Remove(Component c)
+        // A destroyed component is disabled first and loses its pending Invokes.
+        static void End(Component c)
         {
-            if (c.awoken && Enabled(c) && c.gameObject.activeInHierarchy) Disable(c);
+            if (c.gameObject.inScene && c.awoken && Enabled(c) && c.gameObject.activeInHierarchy) Disable(c);
             c.destroyed = true;
             if (c is MonoBehaviour) ((MonoBehaviour)c).invokes.Clear();
+        }
+
+        static void Remove(Component c)
+        {
+            End(c);
             c.gameObject.components.Remove(c);
         }
 
@@ -179,12 +185,7 @@ namespace UnityEngine
         {
             if (go.destroyed) return;
             foreach (Transform child in go.transform.children.ToArray()) Remove(child.gameObject);
-            foreach (Component c in go.components.ToArray())
-            {
-                if (go.inScene && c.awoken && Enabled(c) && go.activeInHierarchy) Disable(c);
-                c.destroyed = true;
-                if (c is MonoBehaviour) ((MonoBehaviour)c).invokes.Clear();
-            }
+            foreach (Component c in go.components.ToArray()) End(c);
             go.destroyed = true;
             if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
             objects.Remove(go);
@@ -202,7 +203,7 @@ namespace UnityEngine
             if (parent != null) copy.transform.SetParent(parent, false);
             if (position.HasValue) copy.transform.position = position.Value;
             Register(copy);
-            if (copy.activeInHierarchy) Host.Activate(copy, true);
+            if (copy.activeInHierarchy) Activate(copy, true);
             return copy;
         }
 
