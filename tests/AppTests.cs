@@ -88,7 +88,9 @@ public class AppTests : SceneTest
         Game.SetHomeButton(new Vector2(60, -60), rect);
         RectTransform home = Game.transform.Find("Canvas/Home").GetComponent<RectTransform>();
         Assert.True(home.gameObject.activeSelf);
-        Assert.Equal(1, home.anchorMin.y + home.anchorMax.y - home.pivot.y);
+        Assert.Equal(rect.anchorMin, home.anchorMin);
+        Assert.Equal(rect.anchorMax, home.anchorMax);
+        Assert.Equal(rect.pivot, home.pivot);
         Assert.Equal(60, home.anchoredPosition.x);
 
         Game.ButtonPressedDown();
