@@ -16,7 +16,8 @@ public static class FirstScene
         return go;
     }
 
-    // The persistent objects every scene relies on: GameManager, SoundManager, EventSystem.
+    // The objects every scene relies on: GameManager and SoundManager, which keep themselves across
+    // scene loads, and an EventSystem.
     public static void BuildManagers()
     {
         GameObject gameManager = new GameObject("GameManager");

@@ -8,6 +8,10 @@ public class AquariumManager : MonoBehaviour {
     public List<GameObject> fishPrefabs;
 
     private List<GameObject> fishes = new List<GameObject>();
+    // SetValues uses the size and position that a fish's Start reads, so a new fish is placed in
+    // the frame after it was made, when its Start has run and before its first Update.
+    private List<Fish> madeThisFrame = new List<Fish>();
+    private List<Fish> madeLastFrame = new List<Fish>();
 
     private void Start()
     {
@@ -21,11 +25,15 @@ public class AquariumManager : MonoBehaviour {
     {
         GameObject fish = Instantiate(prefab, myRect);
         fish.GetComponent<Fish>().SetController(this);
-        fish.GetComponent<Fish>().SetValues();
+        madeThisFrame.Add(fish.GetComponent<Fish>());
         return fish;
     }
 
     void Update () {
+        foreach (Fish fish in madeLastFrame)
+        {
+            fish.SetValues();
+        }
         // A fish destroys itself past the far edge or after fading out; one of the same kind
         // takes its place.
         for (int i = 0; i < fishes.Count; i++)
@@ -35,5 +43,7 @@ public class AquariumManager : MonoBehaviour {
                 fishes[i] = CreateFish(fishPrefabs[i]);
             }
         }
+        madeLastFrame = madeThisFrame;
+        madeThisFrame = new List<Fish>();
     }
 }

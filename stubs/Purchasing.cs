@@ -1,7 +1,7 @@
 // Stand-in for the app store's billing (UnityEngine.Purchasing and its .Security receipt
 // validation), written from IAPManager's calls. It answers unpaid: a purchase ends in
 // OnPurchaseFailed and a restore finds nothing. Only a test's own call to Approve makes the store
-// approve a purchase, and only a test's own ReceiptForTest gives it a receipt to validate.
+// approve a purchase, and only a test's own receiptForTest gives it a receipt to validate.
 using System;
 using System.Collections;
 using System.Collections.Generic;

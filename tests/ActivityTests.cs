@@ -98,6 +98,7 @@ public class ActivityTests : SceneTest
         GameObject fish = Prefab("Fish", typeof(Image), typeof(CanvasRenderer), typeof(Animator), typeof(EventTrigger), typeof(Fish));
         fish.GetComponent<Fish>().directionX = directionX;
         fish.GetComponent<Fish>().speed = 2000;
+        fish.transform.localPosition = new Vector3(0, 0, 5);
         return fish;
     }
 
@@ -108,19 +109,23 @@ public class ActivityTests : SceneTest
         aquarium.myRect = aquarium.GetComponent<RectTransform>();
         aquarium.fishPrefabs = new List<GameObject> { FishPrefab(-1), FishPrefab(1) };
         Host.Frame();
+        Host.Frame();
 
         Fish[] fishes = aquarium.GetComponentsInChildren<Fish>();
         Assert.Equal(2, fishes.Length);
-        Assert.InRange(fishes[0].transform.localPosition.x, 800, 1600);
+        Assert.InRange(fishes[0].transform.localPosition.x, 850, 1600);
         Assert.InRange(fishes[1].transform.localPosition.x, -2400, -800);
-        Assert.InRange(fishes[0].transform.localPosition.y, -300, 300);
+        Assert.InRange(fishes[0].transform.localPosition.y, -240, 255);
+        Assert.Equal(3, fishes[1].transform.localPosition.z);
 
         Host.RunSeconds(0.1f);
         Assert.True(fishes[0].transform.localPosition.x < 800);
         Host.RunSeconds(2f);
         Assert.False(fishes[0]);
         Assert.False(fishes[1]);
+        Host.Frame();
         Assert.Equal(2, aquarium.GetComponentsInChildren<Fish>().Length);
+        Assert.All(aquarium.GetComponentsInChildren<Fish>(), fish => Assert.Equal(3, fish.transform.localPosition.z));
     }
 
     [Fact]

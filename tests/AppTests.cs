@@ -140,7 +140,8 @@ public class AppTests : SceneTest
         Assert.False(music.isPlaying);
 
         Sound.ToggleMusic();
-        Assert.False(music.enabled);
+        Sound.PlayMusic(Sound.clickSound, 0.5f);
+        Assert.False(music.enabled || music.isPlaying);
         Assert.Equal(0, PlayerPrefs.GetInt("Music", 1));
     }
 

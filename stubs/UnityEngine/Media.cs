@@ -32,7 +32,8 @@ namespace UnityEngine
         public void Play() { PlayDelayed(0f); }
         public void PlayDelayed(float delay)
         {
-            playing = clip != null;
+            // A disabled source, or one on an inactive object, plays nothing.
+            playing = clip != null && enabled && gameObject.activeInHierarchy;
             endTime = Time.time + delay + (clip != null ? clip.length : 0f);
         }
         public void Stop() { playing = false; }
