@@ -138,11 +138,7 @@ public class Applause : MonoBehaviour
     /// </summary>
 	private void RemoveApplause()
 	{
-		// The second load uses the active scene's name read in the same frame, which is still the
-		// current scene because LoadScene only switches at the end of the frame.
 		SceneManager.LoadScene("MainMenu");
-		string scene = SceneManager.GetActiveScene().name;
-		SceneManager.LoadScene(scene);
 		// The applause object is destroyed directly; the next scene load would remove it anyway
 		// unless it is kept alive across loads.
 		Destroy (gameObject);
@@ -167,8 +163,8 @@ public class Applause : MonoBehaviour
 		currentBgFx = Random.Range(0, bgFxPrefabs.Length);
 		bgEffect = Instantiate(bgFxPrefabs[currentBgFx]);
 
-		// Int Range excludes 4, so case 4 and starFx05Prefabs are never chosen.
-		currentStarImage = Random.Range(0, 4);
+		// Int Range excludes 5, so this picks one of the five star sets, case 0 to 4.
+		currentStarImage = Random.Range(0, 5);
 
 		// One index is used for every starFx array, so each array must be at least as long as
 		// starFx01Prefabs.

@@ -26,8 +26,8 @@ public class Bubble : MonoBehaviour
     {
         if(bMovement)
         {
-            // The rise is a fixed 2 units per second; the random speed is never used here.
-            gameObject.transform.Translate(new Vector3(0,2f, 0 ) * Time.deltaTime);
+            // The rise is the random speed from Start, 1 to 3 units per second.
+            gameObject.transform.Translate(new Vector3(0,speed, 0 ) * Time.deltaTime);
 
             // Compared in local space, so the 850 cutoff depends on the parent's layout.
             if(gameObject.transform.localPosition.y > 850.0f)

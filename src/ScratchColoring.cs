@@ -126,6 +126,7 @@ public class ScratchColoring : MonoBehaviour
 
         bg.GetComponent<Image>().sprite = bgSprite[counter];
         Foreground.GetComponent<Image>().sprite = foregroundSprite[counter];
+        TextureScale.Point(Foreground.GetComponent<Image>().sprite.texture, rectWidth, rectHeight);
     }
 
 
@@ -140,6 +141,7 @@ public class ScratchColoring : MonoBehaviour
 
         bg.GetComponent<Image>().sprite = bgSprite[counter];
         Foreground.GetComponent<Image>().sprite = foregroundSprite[counter];
+        TextureScale.Point(Foreground.GetComponent<Image>().sprite.texture, rectWidth, rectHeight);
     }
 
     // Update is called once per frame
@@ -173,9 +175,9 @@ public class ScratchColoring : MonoBehaviour
             }
             else
             {
-                // The right half is also pulled back by the rect-minus-image width difference,
-                // e.g. rect 1000, image 980, x = 100 gives 100 + 500 - 20 = 580.
-                localpos.x = localpos.x + ((rectWidth / 2) - (rectWidth - imageWidth));
+                // The texture is scaled to the rect, so the right half takes the same shift, e.g.
+                // rect 1000 and x = 100 gives 600.
+                localpos.x = localpos.x + (rectWidth / 2);
             }
 
 
@@ -222,15 +224,15 @@ public class ScratchColoring : MonoBehaviour
                 int ww = brushWidth;
                 int hh = brushHeight;
 
-                if ((xx + brushWidth / 2) < rectWidth && (yy + brushHeight / 2) < rectHeight)
+                if ((xx + brushWidth) < rectWidth && (yy + brushHeight) < rectHeight)
                     {
                     ww = brushWidth;
                     hh = brushHeight;
                 }
                 else
                 {
-                    ww = brushWidth;
-                    hh = brushHeight;
+                    ww = Mathf.Min(brushWidth, rectWidth - xx);
+                    hh = Mathf.Min(brushHeight, rectHeight - yy);
                 }
 
                 Debug.Log("XX = " + xx + "YY = " + yy + " Width = " + ww + " Height = " + hh);
@@ -277,7 +279,6 @@ public class ScratchColoring : MonoBehaviour
 
 
 
-                forepixels.SetPixels(xx, yy, ww, hh, pixels);
                 // Pixel writes stay on the CPU copy until Apply. One upload per hit, after all
                 // writes. false skips mipmap regeneration.
                 forepixels.Apply(false);
@@ -329,7 +330,7 @@ public class ScratchColoring : MonoBehaviour
                 }
                 else
                 {
-                    localpos.x = localpos.x + ((rectWidth / 2) - (rectWidth - imageWidth));
+                    localpos.x = localpos.x + (rectWidth / 2);
                 }
 
 
@@ -373,15 +374,15 @@ public class ScratchColoring : MonoBehaviour
                     int ww = brushWidth;
                     int hh = brushHeight;
 
-                    if ((xx + brushWidth / 2) < rectWidth && (yy + brushHeight / 2) < rectHeight)
+                    if ((xx + brushWidth) < rectWidth && (yy + brushHeight) < rectHeight)
                     {
                         ww = brushWidth;
                         hh = brushHeight;
                     }
                     else
                     {
-                        ww = brushWidth;
-                        hh = brushHeight;
+                        ww = Mathf.Min(brushWidth, rectWidth - xx);
+                        hh = Mathf.Min(brushHeight, rectHeight - yy);
                     }
 
                     var pixels = forepixels.GetPixels(xx, yy, ww, hh);
@@ -420,7 +421,6 @@ public class ScratchColoring : MonoBehaviour
                     }
 
 
-                    forepixels.SetPixels(xx, yy, ww, hh, pixels);
                     // Uploads the edited pixels once per hit.
                     forepixels.Apply(false);
 

@@ -34,7 +34,7 @@ public class SplashPage : MonoBehaviour {
         string date = PlayerPrefs.GetString("FirstLaunchTime", "empty");
         if (date.Equals("empty"))
         {
-            PlayerPrefs.SetString("FirstLaunchTime", date);
+            PlayerPrefs.SetString("FirstLaunchTime", System.DateTime.Now.ToString());
         }
         PlayerPrefs.Save();
         sessionCount = PlayerPrefs.GetInt("SessionCount", 0);

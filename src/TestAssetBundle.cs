@@ -59,7 +59,7 @@ public class TestAssetBundle : MonoBehaviour
 
             Debug.Log("Download started");
 
-            using (WWW w = WWW.LoadFromCacheOrDownload("file://AssetBundle/PianoBundle2.unity3d", version))
+            using (WWW w = WWW.LoadFromCacheOrDownload(url, version))
             {
 
                 while (!w.isDone)

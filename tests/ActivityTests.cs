@@ -46,6 +46,7 @@ public class ActivityTests : SceneTest
         Host.Frame();
         Host.Frame();
         Assert.False(holder);
+        Assert.Equal("MainMenu", Scene);
     }
 
     [Fact]
@@ -54,9 +55,9 @@ public class ActivityTests : SceneTest
         GameObject bubble = new GameObject("Bubble");
         bubble.AddComponent<Animator>().enabled = false;
         bubble.AddComponent<Bubble>();
-        bubble.transform.localPosition = new Vector3(0, 848, 0);
+        bubble.transform.localPosition = new Vector3(0, 849, 0);
         Host.RunSeconds(0.5f);
-        Assert.True(bubble.transform.localPosition.y > 848.9f);
+        Assert.True(bubble.transform.localPosition.y > 849.4f);
         Host.RunSeconds(1f);
         Assert.False(bubble);
     }
@@ -206,7 +207,7 @@ public class ActivityTests : SceneTest
         Image top = ImageOn("Foreground", canvas);
         top.GetComponent<RectTransform>().sizeDelta = new Vector2(100, 80);
         top.sprite = Blank(50, 40);
-        top.sprite = Sprite.Create(top.sprite.texture, new Rect(0, 0, 100, 80), new Vector2(0.5f, 0.5f));
+        top.sprite = Sprite.Create(top.sprite.texture, new Rect(0, 0, 90, 80), new Vector2(0.5f, 0.5f));
         ScratchColoring scratch = canvas.AddComponent<ScratchColoring>();
         scratch.canvas = canvas;
         scratch.bg = bg.gameObject;
@@ -227,13 +228,33 @@ public class ActivityTests : SceneTest
         Assert.Equal(100, texture.width);
         Assert.Equal(80, texture.height);
 
-        Input.SetMouseButton(true, new Vector3(50, 40, 0));
+        // The sprite is 90 wide on a 100 wide canvas; the circle is still centred under the pointer.
+        Input.SetMouseButton(true, new Vector3(60, 40, 0));
         Host.Frame();
         Input.SetMouseButton(false, Vector3.zero);
-        Assert.Equal(Color.clear, texture.GetPixel(47, 37));
+        Assert.Equal(Color.clear, texture.GetPixel(57, 37));
+        Assert.Equal(Color.clear, texture.GetPixel(63, 43));
         Assert.Equal(new Color(1, 1, 1, 1), texture.GetPixel(20, 20));
         Assert.True(scratch.GetComponent<AudioSource>().isPlaying);
-        Assert.Equal(new Color(1, 1, 1, 1), scratch.bg.GetComponent<Image>().sprite.texture.GetPixel(47, 37));
+        Assert.Equal(new Color(1, 1, 1, 1), scratch.bg.GetComponent<Image>().sprite.texture.GetPixel(57, 37));
+    }
+
+    [Fact]
+    public void PressingOrDraggingAtTheRightEdgeErasesUpToIt()
+    {
+        ScratchColoring scratch = BuildScratch();
+        Texture2D texture = scratch.Foreground.GetComponent<Image>().sprite.texture;
+        // The brush would pass the right edge, so the circle narrows to reach the edge.
+        Input.SetMouseButton(true, new Vector3(93, 40, 0));
+        Host.Frame();
+        Input.SetMouseButton(false, Vector3.zero);
+        Assert.Equal(Color.clear, texture.GetPixel(96, 40));
+
+        Input.mousePosition = new Vector3(93, 10, 0);
+        Input.touches = new[] { new Touch { phase = TouchPhase.Moved } };
+        Host.Frame();
+        Input.touches = new Touch[0];
+        Assert.Equal(Color.clear, texture.GetPixel(96, 10));
     }
 
     [Fact]
@@ -243,8 +264,10 @@ public class ActivityTests : SceneTest
         scratch.PrevButton();
         Assert.Same(scratch.bgSprite[5], scratch.bg.GetComponent<Image>().sprite);
         Assert.Same(scratch.foregroundSprite[5], scratch.Foreground.GetComponent<Image>().sprite);
+        Assert.Equal(100, scratch.foregroundSprite[5].texture.width);
         scratch.NextButton();
         Assert.Same(scratch.foregroundSprite[0], scratch.Foreground.GetComponent<Image>().sprite);
+        Assert.Equal(80, scratch.foregroundSprite[0].texture.height);
         scratch.MainMenu();
         Host.Frame();
         Assert.Equal("MainMenu", Scene);

@@ -56,20 +56,26 @@ public class MenuAndEffectTests : SceneTest
     {
         TcpListener proxy = new TcpListener(IPAddress.Loopback, 0);
         proxy.Start();
+        string folder = AppContext.BaseDirectory;
+        while (!Directory.Exists(Path.Combine(folder, "AssetBundle"))) folder = Path.GetDirectoryName(folder);
+        byte[] bundle = File.ReadAllBytes(Path.Combine(folder, "AssetBundle", "PianoBundle2.unity3d"));
+        List<string> asked = new List<string>();
+        // The connection check, then the bundle, each on its own connection.
         Task server = Task.Run(() =>
         {
+            for (int i = 0; i < 2; i++)
             using (TcpClient client = proxy.AcceptTcpClient())
             using (NetworkStream stream = client.GetStream())
             {
-                stream.Read(new byte[4096], 0, 4096);
-                byte[] answer = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 2\r\nConnection: close\r\n\r\nok");
-                stream.Write(answer, 0, answer.Length);
+                byte[] request = new byte[4096];
+                asked.Add(System.Text.Encoding.ASCII.GetString(request, 0, stream.Read(request, 0, 4096)).Split('\r')[0]);
+                byte[] body = asked[i].Contains("PianoBundle2.unity3d") ? bundle : System.Text.Encoding.ASCII.GetBytes("ok");
+                byte[] head = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+                stream.Write(head, 0, head.Length);
+                stream.Write(body, 0, body.Length);
             }
         });
         HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)proxy.LocalEndpoint).Port);
-        string folder = AppContext.BaseDirectory;
-        while (!Directory.Exists(Path.Combine(folder, "AssetBundle"))) folder = Path.GetDirectoryName(folder);
-        Directory.SetCurrentDirectory(folder);
 
         TestAssetBundle download = BuildDownload();
         FramesUntil(() => Count("PianoScene(Clone)") > 0);
@@ -77,6 +83,7 @@ public class MenuAndEffectTests : SceneTest
         proxy.Stop();
 
         Assert.Equal(1, Count("PianoScene(Clone)"));
+        Assert.StartsWith("GET http://", asked[1]);
         Assert.False(download.slider.activeSelf || download.text.activeSelf || download.WarningMessage.activeSelf);
     }
 

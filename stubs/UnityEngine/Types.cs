@@ -63,6 +63,7 @@ namespace UnityEngine
         public static float Ceil(float f) { return (float)System.Math.Ceiling(f); }
         public static float Sqrt(float f) { return (float)System.Math.Sqrt(f); }
         public static float Clamp01(float f) { return f < 0 ? 0 : f > 1 ? 1 : f; }
+        public static int Min(int a, int b) { return System.Math.Min(a, b); }
     }
 
     public static class Random

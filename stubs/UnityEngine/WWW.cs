@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's WWW download and AssetBundle. http(s) goes through .NET's
-// HttpClient (with the machine's proxy settings), file:// reads a path relative to the working
-// folder. A stand-in bundle file is a text file listing its asset names, one a line.
+// HttpClient (with the machine's proxy settings). A stand-in bundle file is a text file listing
+// its asset names, one a line.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -16,9 +16,7 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            download = url.StartsWith("file://")
-                ? Task.Run(() => File.ReadAllBytes(url.Substring("file://".Length)))
-                : new HttpClient { Timeout = TimeSpan.FromSeconds(10) }.GetByteArrayAsync(url);
+            download = new HttpClient { Timeout = TimeSpan.FromSeconds(10) }.GetByteArrayAsync(url);
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
