@@ -120,7 +120,7 @@ public class Applause : MonoBehaviour
 		audioSource.volume = 0.5f;
 		audioSource.PlayOneShot (crackerSound[iRandomCracker]);
 		// particleCount indexes particlePosition, which ShowApplause fills with five entries.
-		GameObject gobj = (GameObject)Instantiate(particleList[iRandom], particlePosition[particleCount], Quaternion.identity);
+		GameObject gobj = Instantiate(particleList[iRandom], particlePosition[particleCount], Quaternion.identity);
 		gobj.transform.localPosition = particlePosition[particleCount];
 		gobj.gameObject.transform.SetParent(applausePanel.transform, false);
 		// The count is never reset, so each Applause instance spawns at most five particles.

@@ -375,7 +375,7 @@ public class GameManager : MonoBehaviour {
         homeButton.GetComponent<RectTransform>().anchorMax = rect.anchorMax;
         homeButton.GetComponent<RectTransform>().anchorMin = rect.anchorMin;
         homeButton.GetComponent<RectTransform>().pivot = rect.pivot;
-        homeButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(position.x, position.y);
+        homeButton.GetComponent<RectTransform>().anchoredPosition = position;
         homeButton.SetActive(true);
     }
 

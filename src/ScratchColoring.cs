@@ -352,9 +352,7 @@ public class ScratchColoring : MonoBehaviour
 
                 gr.Raycast(data, raycastResults);
 
-                Vector2 test = data.position;
-
-                Debug.Log(test.x);
+                Debug.Log(data.position.x);
                 Debug.Log(data.position.y);
 
                 for (int i = 0; i < raycastResults.Count; i++)
@@ -393,7 +391,6 @@ public class ScratchColoring : MonoBehaviour
                     cy = yy;
                     // Same circle as the mouse path: radius is half the brush width.
                     r = ww / 2;
-                    col = new Color();
                     col = Color.gray;
 
                     // Iterate over x axis from 0 to the radius of the circle
