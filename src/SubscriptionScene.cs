@@ -44,7 +44,7 @@ public class SubscriptionScene : MonoBehaviour {
     int count = 3;
     int showPopUP;
 
-    string str = "https://support.google.com/googleplay/answer/7018481?co=GENIE.Platform%3DAndroid&hl=en";
+    string cancelSubscriptionUrl = "https://support.google.com/googleplay/answer/7018481?co=GENIE.Platform%3DAndroid&hl=en";
 
 	void Start () {
         Debug.Log("Subscriptions Start Called");
@@ -92,7 +92,7 @@ public class SubscriptionScene : MonoBehaviour {
         {
             // Subscribed users go to the store's subscription management page instead of the
             // hold-to-buy count.
-            Application.OpenURL(str);
+            Application.OpenURL(cancelSubscriptionUrl);
         }
 
     }

@@ -86,8 +86,8 @@ public class TestAssetBundle : MonoBehaviour
                     slider.SetActive(false);
                     text.SetActive(false);
                     AssetBundle assetBundle = w.assetBundle;
-                    GameObject gameObjects = assetBundle.LoadAsset("PianoScene") as GameObject;
-                    Instantiate(gameObjects, Vector3.zero, Quaternion.identity);
+                    GameObject pianoScene = assetBundle.LoadAsset("PianoScene") as GameObject;
+                    Instantiate(pianoScene, Vector3.zero, Quaternion.identity);
 
                     // Unload(false) releases the bundle but keeps the loaded prefab and the
                     // instance just created.
