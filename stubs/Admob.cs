@@ -6,7 +6,7 @@ namespace admob
     {
         static Admob instance;
         bool loaded;
-        // (host) how many interstitials were shown.
+        // For the host: how many interstitials were shown.
         public int shown;
 
         public static Admob Instance() { return instance ?? (instance = new Admob()); }

@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 9 to 14: applause, bubbles, aquarium, moles, scratch colouring, flood fill.
+// Applause, bubbles, aquarium, moles, scratch colouring, flood fill.
 public class ActivityTests : SceneTest
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1 to 6: splash, game state, ads, home button, sound, settings panel.
+// Splash, game state, ads, home button, sound, settings panel.
 public class AppTests : SceneTest
 {
     [Fact]

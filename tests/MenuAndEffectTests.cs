@@ -10,7 +10,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 15 to 19: bundle download, waiting screen, menu puppy and train, animation helpers, effects.
+// Bundle download, waiting screen, menu puppy and train, animation helpers, effects.
 public class MenuAndEffectTests : SceneTest
 {
     TestAssetBundle BuildDownload()

@@ -5,7 +5,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 7 and 8: the subscription screen and purchases, against the billing stand-in.
+// The subscription screen and purchases, against the billing stand-in.
 public class PurchaseTests : SceneTest
 {
     IAPManager iap;

@@ -16,7 +16,7 @@ namespace UnityEngine
         internal static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
-        // (host) One frame of the engine.
+        // One frame of the engine.
         public static void Frame()
         {
             Time.frameCount++;
@@ -59,14 +59,14 @@ namespace UnityEngine
                 }
         }
 
-        // (host) Runs frames for the given game seconds.
+        // Runs frames for the given game seconds.
         public static void RunSeconds(float seconds)
         {
             int frames = Mathf.CeilToInt(seconds / Time.deltaTime - 1e-3f);
             for (int i = 0; i < frames; i++) Frame();
         }
 
-        // (host) Takes a built object out of the scene, so it serves as a prefab or asset.
+        // Takes a built object out of the scene, so it serves as a prefab or asset.
         public static GameObject MakePrefab(GameObject go)
         {
             objects.Remove(go);
@@ -75,7 +75,7 @@ namespace UnityEngine
             return go;
         }
 
-        // (host) A new empty scene for the next test: no objects, time 0, the first scene.
+        // A new empty scene for the next test: no objects, time 0, the first scene.
         public static void Reset()
         {
             foreach (GameObject go in objects.ToArray()) Remove(go);

@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         public float length { get; private set; }
 
-        // (host) A silent clip of the given length in samples.
+        // For the host: a silent clip of the given length in samples.
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
             return new AudioClip { name = name, length = (float)lengthSamples / frequency };
@@ -53,14 +53,14 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public float speed = 1f;
-        // (host) the state last played.
+        // For the host: the state last played.
         public string state;
         public void Play(string stateName) { state = stateName; }
     }
 
     public class ParticleSystem : Component
     {
-        // (host) settable, as the effect's author would set them.
+        // Settable by the host, as the effect's author would set them.
         public float duration = 1f, startLifetime = 1f;
         [NonSerialized] bool playing;
         [NonSerialized] float startTime;
@@ -132,7 +132,7 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
 
-        // (host)
+        // For the host.
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             return new Sprite { texture = texture, rect = rect };

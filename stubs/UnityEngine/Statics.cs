@@ -43,7 +43,7 @@ namespace UnityEngine
             foreach (KeyValuePair<string, string> pair in values) lines.Add(pair.Key + "\t" + pair.Value);
             File.WriteAllLines(file, lines);
         }
-        // (host)
+        // For the host: a fresh start for each test.
         public static void DeleteAll() { values.Clear(); }
     }
 
@@ -57,7 +57,7 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width = 1024, height = 768;
-        // (host)
+        // For the host.
         public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
     }
 
@@ -66,9 +66,9 @@ namespace UnityEngine
     public static class Application
     {
         public static int targetFrameRate;
-        // (host) settable, to play another platform.
+        // Settable by the host, to play another platform.
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
-        // (host) the last address opened.
+        // For the host: the last address opened.
         public static string openedURL;
         public static void OpenURL(string url) { openedURL = url; Debug.Log("OpenURL " + url); }
     }
@@ -85,11 +85,11 @@ namespace UnityEngine
     {
         static bool held;
         static int pressFrame = -1;
-        // (host) where the pointer is, and the touches on the screen.
+        // Set by the host: where the pointer is, and the touches on the screen.
         public static Vector3 mousePosition;
         public static Touch[] touches = new Touch[0];
 
-        // (host) Presses or lets go of the pointer's button; a press is "down" in the next frame only.
+        // For the host: presses or lets go of the pointer's button; a press is "down" in the next frame only.
         public static void SetMouseButton(bool down, Vector3 position)
         {
             if (down && !held) pressFrame = Time.frameCount + 1;

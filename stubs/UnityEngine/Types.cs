@@ -70,7 +70,7 @@ namespace UnityEngine
     {
         static System.Random random = new System.Random();
 
-        // (host) Seeds the generator, so a run can be repeated.
+        // For the host: seeds the generator, so a run can be repeated.
         public static void InitState(int seed) { random = new System.Random(seed); }
         public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }

@@ -119,7 +119,7 @@ namespace UnityEngine.EventSystems
 
         public List<Entry> triggers = new List<Entry>();
 
-        // (host) called for a tap on this object, as the event system would.
+        // For the host: called for a tap on this object, as the event system would.
         public void OnPointerClick(PointerEventData eventData) { Run(EventTriggerType.PointerClick, eventData); }
         public void OnPointerDown(PointerEventData eventData) { Run(EventTriggerType.PointerDown, eventData); }
         public void OnPointerUp(PointerEventData eventData) { Run(EventTriggerType.PointerUp, eventData); }
